@@ -155,7 +155,7 @@ namespace MineLor
 
 
 
-                String url = "https://www.softwarehaus.example/kundencenter/api/";
+                String url = System.Configuration.ConfigurationManager.AppSettings["KundencenterApi"];
 
 
                 // On a network error GetPost returns an empty string. That gives one empty record
