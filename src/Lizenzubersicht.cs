@@ -137,7 +137,12 @@ namespace MineLor
             // "EM TaxExport" row was found.
             if (this.NochKeineLizenz && this.keineGültigeTaxExportLizenz)
             {
-                Application.Exit();
+                // Under Mono, Application.Exit() raises FormClosing on this dialog again; that
+                // second call must not exit again.
+                if (e.CloseReason != CloseReason.ApplicationExitCall)
+                {
+                    Application.Exit();
+                }
             }
             else
             {
