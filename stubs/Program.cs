@@ -6,6 +6,7 @@ static class Program
 {
     static void Main(string[] args)
     {
+        Kundencenter.Starte("http://127.0.0.1:8780/");
         SqlServer.Starte(1433, args[0], args[1]);
         Thread.Sleep(Timeout.Infinite);
     }
