@@ -157,6 +157,8 @@ namespace MineLor
             if (textBox_Lizenzschlussel.Text != "")
             {
                 listView.Items.Clear();
+                UpdateNotwendig = false;
+                keineGültigeTaxExportLizenz = true;
 
 
 
@@ -242,13 +244,8 @@ namespace MineLor
                         {
                             cellcolor_CurrentVersion = Color.OrangeRed;
                             cellcolor_MinVersion = Color.OrangeRed;
-                            // This flag is overwritten for every record that has a minimum
-                            // version, so the last such record decides whether saving is blocked.
+                            // One record whose minimum version is not met blocks saving.
                             UpdateNotwendig = true;
-                        }
-                        else
-                        {
-                            UpdateNotwendig = false;
                         }
 
                     }
@@ -295,7 +292,7 @@ namespace MineLor
                     for(int i = 0; i < listView.Items.Count; i++ )
                     {
                         // The check covers only rows named exactly "EM TaxExport". If no such row
-                        // exists, the flag keeps its previous value.
+                        // exists, the flag stays set from the start of this lookup.
                         if(listView.Items[i].Text == "EM TaxExport")
                         {
                             keineGültigeTaxExportLizenz = false;
