@@ -121,6 +121,8 @@ namespace MineLor
                 SqlCommand SQLCmd = new SqlCommand("DELETE FROM em_tEinstellung WHERE cName = 'Lizenzschlüssel' INSERT INTO em_tEinstellung (kBenutzer, cTyp, cComputername, cName, cWert, dErstellt) VALUES (1, 'Boot', 'Lagerbestand zum Stichtag', 'Lizenzschlüssel', @cWert, GETDATE())", SQLInstanz);
                 SQLCmd.Parameters.AddWithValue("@cWert", textBox_Lizenzschlussel.Text);
                 Sqlreader = SQLCmd.ExecuteReader();
+                // An open reader would make the next command on this connection fail.
+                Sqlreader.Close();
                 ((Lagerbestand_zum_Stichtag.Hauptfenster)Owner).aktualisiere_Lizenz(textBox_Lizenzschlussel.Text);
                 this.Close();
 
