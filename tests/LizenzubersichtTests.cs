@@ -84,7 +84,14 @@ public class LizenzSpeichern
         Assert.Equal("1", Hilfe.Sql("SELECT COUNT(*) FROM em_tEinstellung WHERE cName = 'Lizenzschlüssel'"));
         Assert.Equal("K-NEU", Hilfe.Sql("SELECT cWert FROM em_tEinstellung WHERE cName = 'Lizenzschlüssel'"));
         Assert.True(dialog.IsDisposed);
-        Assert.Equal("K-NEU", Hilfe.Element<TextBox>(Hilfe.Lizenzverwaltung(hauptfenster), "textBox_Lizenzschlussel").Text);
+        dialog = Hilfe.Lizenzverwaltung(hauptfenster);
+        Assert.Equal("K-NEU", Hilfe.Element<TextBox>(dialog, "textBox_Lizenzschlussel").Text);
+
+        // A second save in the same session uses the same connection.
+        Hilfe.Element<TextBox>(dialog, "textBox_Lizenzschlussel").Text = "K-2";
+        Hilfe.Element<Button>(dialog, "button_Testen").PerformClick();
+        Hilfe.Element<Button>(dialog, "button_Speichern").PerformClick();
+        Assert.Equal("K-2", Hilfe.Sql("SELECT cWert FROM em_tEinstellung WHERE cName = 'Lizenzschlüssel'"));
     }
 }
 
