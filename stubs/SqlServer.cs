@@ -59,7 +59,16 @@ static class SqlServer
         return teile.FindAll(t => t.Trim() != "");
     }
 
+    // A fault in one session (a lost client, a request this stand-in does not read) ends only
+    // that session.
     static void Sitzung(TcpClient client)
+    {
+        try { Bediene(client); }
+        catch (Exception ex) { Console.WriteLine("SqlServer: " + ex.Message); }
+        client.Close();
+    }
+
+    static void Bediene(TcpClient client)
     {
         using var stream = client.GetStream();
         using var db = Oeffne();
@@ -106,7 +115,6 @@ static class SqlServer
             else break;
             SendeNachricht(stream, ((MemoryStream)antwort.BaseStream).ToArray());
         }
-        client.Close();
     }
 
     static void Fuehre(SqliteConnection db, BinaryWriter antwort, string sql, Dictionary<string, string> parameter, byte done)
@@ -206,14 +214,14 @@ static class SqlServer
 
     static void SendeNachricht(Stream stream, byte[] daten)
     {
-        for (int pos = 0, paket = 1; pos < daten.Length || pos == 0; paket++)
+        int pos = 0, paket = 1;
+        do
         {
             int laenge = Math.Min(4088, daten.Length - pos);
             bool letztes = pos + laenge == daten.Length;
-            stream.Write(new byte[] { 0x04, (byte)(letztes ? 1 : 0), (byte)((laenge + 8) >> 8), (byte)(laenge + 8), 0, 0, (byte)paket, 0 });
+            stream.Write(new byte[] { 0x04, (byte)(letztes ? 1 : 0), (byte)((laenge + 8) >> 8), (byte)(laenge + 8), 0, 0, (byte)paket++, 0 });
             stream.Write(daten, pos, laenge);
             pos += laenge;
-            if (letztes) break;
-        }
+        } while (pos < daten.Length);
     }
 }
