@@ -81,7 +81,7 @@ public class LizenzSpeichern
         Hilfe.Element<Button>(dialog, "button_Speichern").PerformClick();
         Hilfe.Warte();
 
-        Assert.Equal("1", Hilfe.Sql("SELECT COUNT(*) FROM em_tEinstellung WHERE cName = 'Lizenzschlüssel'"));
+        Assert.Equal(1, System.Convert.ToInt32(Hilfe.Sql("SELECT COUNT(*) FROM em_tEinstellung WHERE cName = 'Lizenzschlüssel'")));
         Assert.Equal("K-NEU", Hilfe.Sql("SELECT cWert FROM em_tEinstellung WHERE cName = 'Lizenzschlüssel'"));
         Assert.True(dialog.IsDisposed);
         dialog = Hilfe.Lizenzverwaltung(hauptfenster);
