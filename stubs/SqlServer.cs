@@ -90,7 +90,7 @@ static class SqlServer
             else if (typ == 0x01) // SQL batch
             {
                 leser.ReadBytes(leser.ReadInt32() - 4);
-                Fuehre(db, antwort, Encoding.Unicode.GetString(leser.ReadBytes(daten.Length)), new Dictionary<string, string>(), 0xFD);
+                Fuehre(db, antwort, Encoding.Unicode.GetString(leser.ReadBytes(daten.Length)), new List<KeyValuePair<string, string>>(), 0xFD);
             }
             else if (typ == 0x03) // RPC: sp_executesql with statement, declarations and parameters
             {
@@ -107,9 +107,7 @@ static class SqlServer
                     int laenge = leser.ReadUInt16();
                     werte.Add(new(name, laenge == 0xFFFF ? null : Encoding.Unicode.GetString(leser.ReadBytes(laenge))));
                 }
-                var parameter = new Dictionary<string, string>();
-                foreach (var wert in werte.GetRange(2, werte.Count - 2)) parameter[wert.Key] = wert.Value;
-                Fuehre(db, antwort, werte[0].Value, parameter, 0xFF);
+                Fuehre(db, antwort, werte[0].Value, werte.GetRange(2, werte.Count - 2), 0xFF);
                 Done(antwort, 0xFE, 0, 0);
             }
             else break;
@@ -117,7 +115,7 @@ static class SqlServer
         }
     }
 
-    static void Fuehre(SqliteConnection db, BinaryWriter antwort, string sql, Dictionary<string, string> parameter, byte done)
+    static void Fuehre(SqliteConnection db, BinaryWriter antwort, string sql, List<KeyValuePair<string, string>> parameter, byte done)
     {
         var teile = Teile(sql);
         for (int i = 0; i < teile.Count; i++)
