@@ -115,12 +115,11 @@ namespace MineLor
         {
             try
             {
-                SqlDataReader Sqlreader = null;
                 // The delete and the insert run as one batch, so this statement leaves a single
                 // 'Lizenzschlüssel' row behind.
                 SqlCommand SQLCmd = new SqlCommand("DELETE FROM em_tEinstellung WHERE cName = 'Lizenzschlüssel' INSERT INTO em_tEinstellung (kBenutzer, cTyp, cComputername, cName, cWert, dErstellt) VALUES (1, 'Boot', 'Lagerbestand zum Stichtag', 'Lizenzschlüssel', @cWert, GETDATE())", SQLInstanz);
                 SQLCmd.Parameters.AddWithValue("@cWert", textBox_Lizenzschlussel.Text);
-                Sqlreader = SQLCmd.ExecuteReader();
+                SqlDataReader Sqlreader = SQLCmd.ExecuteReader();
                 // An open reader would make the next command on this connection fail.
                 Sqlreader.Close();
                 ((Lagerbestand_zum_Stichtag.Hauptfenster)Owner).aktualisiere_Lizenz(textBox_Lizenzschlussel.Text);
@@ -129,7 +128,7 @@ namespace MineLor
             }
             catch (Exception ex)
             {
-                Console.WriteLine(ex.Message.ToString());
+                Console.WriteLine(ex.Message);
             }
         }
 
