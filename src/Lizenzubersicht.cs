@@ -73,8 +73,7 @@ namespace MineLor
 
         private void Lizenzubersicht_Load(object sender, EventArgs e)
         {
-            // This centers the dialog over its owner. For example, an owner at Left 100 with Width
-            // 1000 and this form at Width 809 gives Left 100 + 95 = 195.
+            // This centers the dialog over its owner.
             this.Left= Owner.Left + (Owner.Width - this.Width) / 2;
             this.Top = Owner.Top + (Owner.Height - this.Height) / 2;
      
